@@ -13,7 +13,7 @@ static class NativeTests
         ApplicationConfiguration.Initialize();
         var output =
             Environment.GetEnvironmentVariable("CHALKIN_TEST_OUTPUT")
-            ?? Path.GetDirectoryName(Environment.ProcessPath)!;
+            ?? Path.GetDirectoryName(Application.ExecutablePath)!;
         // The output folder may not exist yet; the log file below cannot be opened without it.
         Directory.CreateDirectory(output);
         using var log = new StreamWriter(Path.Combine(output, "native-tests.log"))
